@@ -2,7 +2,7 @@ using UnityEngine;
 
 public enum Car
 {
-      兰纳罗,
+      小蘑菇,
       大贤者,
       虚空终端
 

@@ -1,0 +1,35 @@
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Opens the SampleScene that example/ builds, and plays it as example/'s commands do.
+public static class Play
+{
+    public static void Open(int seed = 1)
+    {
+        Random.InitState(seed);
+        Input.mouseDown = Input.mouseHeld = false;
+        SampleScene.Register();
+        Engine.LoadScene("SampleScene");
+    }
+
+    // Opens the scene, clicks Start and waits until the rider has landed and got going.
+    public static PlayerMoveMent Start(int seed = 1, float wait = 5)
+    {
+        Open(seed);
+        Program.Click(SampleScene.startButton, "Start");
+        Engine.Run(wait);
+        return SampleScene.rider;
+    }
+
+    public static void Hold(float seconds)
+    {
+        Input.mouseDown = Input.mouseHeld = true;
+        Engine.Run(seconds);
+        Input.mouseHeld = false;
+    }
+
+    public static T Field<T>(object target, string name) =>
+        (T)target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(target);
+}
