@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -47,6 +48,7 @@ namespace UnityEngine
             foreach (Component c in components) if (c is T t) return t;
             return default;
         }
+        public T[] GetComponentsInChildren<T>() => Engine.Hierarchy(this).SelectMany(go => go.components.OfType<T>()).ToArray();
         public T AddComponent<T>() where T : Component, new()
         {
             T c = new T();
@@ -64,6 +66,7 @@ namespace UnityEngine
         public Transform transform => owner.transform;
         public override string name { get => owner.name; set => owner.name = value; }
         public T GetComponent<T>() => owner.GetComponent<T>();
+        public T[] GetComponentsInChildren<T>() => owner.GetComponentsInChildren<T>();
     }
 
     public class Behaviour : Component
