@@ -6,7 +6,8 @@ using UnityEngine.UI;
 
 public static class Program
 {
-    // A click lands in the frame after the one that shows the button, as the game's Start calls come first.
+    // A click lands in the frame after the one that shows the button, as the game's Start calls come first;
+    // the screen shows the frame after it, in which a scene that the click opens has started.
     public static bool Click(Button button, string name)
     {
         if (!button.gameObject.activeInHierarchy)
@@ -16,6 +17,7 @@ public static class Program
         }
         Engine.Frame();
         button.onClick.Invoke();
+        Engine.Frame();
         Engine.Frame();
         return true;
     }

@@ -101,7 +101,7 @@ public static class SampleScene
         }
         rider.stateSetings = new[]
         {
-            State(CharacterState.Run, sprites[0], 0.5f, 6, 14, 10, 8),
+            State(CharacterState.Run, sprites[0], 0.5f, 6, 14, 10, 10),
             State(CharacterState.RiderStool, sprites[1], 0.6f, 7, 15, 12, 8),
             State(CharacterState.RiderChicken, sprites[2], 0.7f, 7, 15, 12, 9),
             State(CharacterState.RiderSage, sprites[3], 0.7f, 6, 14, 11, 10),

@@ -114,7 +114,6 @@ public class JobsTests
         Assert.True(old.panel.activeSelf);
         Assert.True(Program.Click(SampleScene.restartButton, "Restart"));
         Assert.NotSame(old, SampleScene.game);
-        Engine.Frame();
         Assert.True(SampleScene.startButton.gameObject.activeSelf);
         Assert.False(SampleScene.game.panel.activeSelf);
         Assert.False(SampleScene.game.text.gameObject.activeSelf);

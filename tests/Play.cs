@@ -9,6 +9,7 @@ public static class Play
     public static void Open(int seed = 1)
     {
         Random.InitState(seed);
+        GroundPiece.upDown = 1;
         Input.mouseDown = Input.mouseHeld = false;
         SampleScene.Register();
         Engine.LoadScene("SampleScene");
