@@ -49,7 +49,7 @@ public static class Program
                     Engine.Run(number);
                     Input.mouseHeld = false;
                     break;
-                case "key" when words.Length > 1 && Enum.TryParse(words[1], out KeyCode key):
+                case "key" when words.Length > 1 && Enum.TryParse(words[1], true, out KeyCode key):
                     Input.keysDown.Add(key);
                     Engine.Frame();
                     break;

@@ -13,7 +13,6 @@ namespace UnityEngine
         public virtual string name { get => objectName; set => objectName = value; }
         internal Object Copy() => (Object)MemberwiseClone();
 
-        public static T Instantiate<T>(T original) where T : Object => Engine.Clone(original, null, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Engine.Clone(original, parent, null);
         public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object => Engine.Clone(original, parent, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Engine.Clone(original, null, (position, rotation));
