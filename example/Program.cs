@@ -22,6 +22,14 @@ public static class Program
         return true;
     }
 
+    // Presses the mouse button and holds it for the given seconds (one frame is a click).
+    public static void Hold(float seconds)
+    {
+        Input.mouseDown = Input.mouseHeld = true;
+        Engine.Run(seconds);
+        Input.mouseHeld = false;
+    }
+
     public static void Main()
     {
         SampleScene.Register();
@@ -39,16 +47,8 @@ public static class Program
                 case "seed" when hasNumber: UnityEngine.Random.InitState((int)number); break;
                 case "start": done = Click(SampleScene.startButton, "Start"); break;
                 case "wait" when hasNumber: Engine.Run(number); break;
-                case "click":
-                    Input.mouseDown = Input.mouseHeld = true;
-                    Engine.Frame();
-                    Input.mouseHeld = false;
-                    break;
-                case "hold" when hasNumber:
-                    Input.mouseDown = Input.mouseHeld = true;
-                    Engine.Run(number);
-                    Input.mouseHeld = false;
-                    break;
+                case "click": Hold(Time.deltaTime); break;
+                case "hold" when hasNumber: Hold(number); break;
                 case "key" when words.Length > 1 && Enum.TryParse(words[1], true, out KeyCode key):
                     Input.keysDown.Add(key);
                     Engine.Frame();

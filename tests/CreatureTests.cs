@@ -88,7 +88,7 @@ public class CreatureTests
         Assert.Equal(0, body.gravityScale);
         Assert.True(rider.flyMachine.activeSelf);
         Engine.Run(0.3f);
-        Play.Hold(0.3f);
+        Program.Hold(0.3f);
         Assert.InRange(Vector2.SignedAngle(Vector2.right, rider.pivot.right), 38, 45);
         Engine.Run(0.7f);
         Assert.InRange(Vector2.SignedAngle(Vector2.right, rider.pivot.right), -28, -24);

@@ -80,9 +80,7 @@ public class JobsTests
         SnowSlider snow = SampleScene.snow;
         float snowX = snow.transform.position.x;
         Assert.InRange(snow.transform.position.y - snow.GetPoint(snowX).y, -0.2f, 0.2f);
-        rider.enabled = false;
-        rider.GetComponent<Rigidbody2D>().gravityScale = 0;
-        rider.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+        Play.Halt(rider);
         Engine.Run(1);
         Assert.InRange(snow.transform.position.x - snowX, 4, 8);
         Assert.False(SampleScene.game.panel.activeSelf);

@@ -24,11 +24,14 @@ public static class Play
         return SampleScene.rider;
     }
 
-    public static void Hold(float seconds)
+    // Keeps the rider where it is: its script stops driving it and its body stays still.
+    public static Rigidbody2D Halt(PlayerMoveMent rider)
     {
-        Input.mouseDown = Input.mouseHeld = true;
-        Engine.Run(seconds);
-        Input.mouseHeld = false;
+        rider.enabled = false;
+        Rigidbody2D body = rider.GetComponent<Rigidbody2D>();
+        body.gravityScale = 0;
+        body.velocity = Vector2.zero;
+        return body;
     }
 
     public static T Field<T>(object target, string name) =>

@@ -45,7 +45,7 @@ public class RiderTests
         PlayerMoveMent rider = Play.Start(2, 6);
         Input.mouseDown = true;
         Engine.Frame();
-        Play.Hold(1.4f);
+        Program.Hold(1.4f);
         Assert.True(rider.roationRecord >= 300);
         while (!rider.isGrounded) Engine.Frame();
         Assert.Equal(CharacterState.Run, rider.currentState);

@@ -7,10 +7,7 @@ public class SceneTests
     public void TheCameraWidensWhenTheRiderIsHighAndNarrowsBack()
     {
         PlayerMoveMent rider = Play.Start();
-        rider.enabled = false;
-        Rigidbody2D body = rider.GetComponent<Rigidbody2D>();
-        body.gravityScale = 0;
-        body.velocity = Vector2.zero;
+        Rigidbody2D body = Play.Halt(rider);
         body.position = new Vector2(body.position.x, 20);
         Engine.Run(3);
         Camera camera = SampleScene.camera;
