@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.U2D;
 using Xunit;
 
 public class GameTests
@@ -83,6 +84,8 @@ public class JobsTests
         Play.Halt(rider);
         Engine.Run(1);
         Assert.InRange(snow.transform.position.x - snowX, 4, 8);
+        Spline edge = snow.shapec.spline;
+        Assert.Equal((edge.GetPosition(11) - edge.GetPosition(10)).x / 3, edge.GetRightTangent(10).x, 3);
         Assert.False(SampleScene.game.panel.activeSelf);
         Engine.Run(20);
         Assert.True(snow.gameOver);

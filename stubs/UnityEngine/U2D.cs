@@ -23,6 +23,7 @@ namespace UnityEngine.U2D
         public void SetPosition(int index, Vector3 point) { points[index].position = point; }
         public void SetLeftTangent(int index, Vector3 tangent) { points[index].leftTangent = tangent; }
         public void SetRightTangent(int index, Vector3 tangent) { points[index].rightTangent = tangent; }
+        public Vector3 GetRightTangent(int index) => points[index].rightTangent;
         public void SetTangentMode(int index, ShapeTangentMode mode) { points[index].mode = mode; }
         internal Spline Clone()
         {

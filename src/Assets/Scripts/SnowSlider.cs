@@ -88,7 +88,7 @@ public class SnowSlider : MonoBehaviour
                 {
                     Vector3 position = pos - aim.position;
 
-                    Vector3 offset = position - s.GetPosition(shapeCount - i - 1);
+                    Vector3 offset = position - s.GetPosition(shapeCount - i);
 
                     s.SetLeftTangent(shapeCount - i, offset / 3);
                     s.SetRightTangent(shapeCount - i - 1, -offset / 3);
