@@ -41,7 +41,7 @@ public class GameTests
     }
 }
 
-public class JobsTests
+public class GameFlowTests
 {
     [Fact]
     public void GroundIsFivePiecesInARowThatMoveOnWithTheRider()
