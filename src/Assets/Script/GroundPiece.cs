@@ -46,8 +46,8 @@ public class GroundPiece: MonoBehaviour
         pL.Add(new Vector2(x, y));
         for (int i = 1; i < pCount; i++)
         {
-            float w = Random.Range((float)0, 1f);
-            float h = Random.Range((float)0, 1f);
+            float w = Random.Range(0f, 1f);
+            float h = Random.Range(0f, 1f);
             x += Mathf.Lerp(minWidth, maxWidth, w);
             if(upDown==1)
             {
@@ -74,7 +74,7 @@ public class GroundPiece: MonoBehaviour
         spline2.Clear();
         Spline spline3 = groundTree.spline;
         spline3.Clear();
-        float yy = 0 -20;
+        float bottom = -20;
         int count = ps.Length;
         for (int i = 0; i < count; i++)  // 添加点
         {
@@ -99,8 +99,8 @@ public class GroundPiece: MonoBehaviour
             spline3.SetRightTangent(i, Vector2.right * 2);
             
         }
-        spline0.InsertPointAt(count, new Vector2(ps[count - 1].x, yy));
-        spline0.InsertPointAt(count + 1, new Vector2(0, yy));
+        spline0.InsertPointAt(count, new Vector2(ps[count - 1].x, bottom));
+        spline0.InsertPointAt(count + 1, new Vector2(0, bottom));
 
         spline0.SetTangentMode(0, ShapeTangentMode.Broken);
         spline0.SetLeftTangent(0, Vector2.down);
@@ -111,8 +111,8 @@ public class GroundPiece: MonoBehaviour
         PolygonCollider2D c2d=  ground.gameObject.AddComponent<PolygonCollider2D>();
         List<Vector2> ps1 = new List<Vector2>();
         ps1.AddRange(ps);
-        ps1.Add(new Vector2(ps[count - 1].x, yy));
-        ps1.Add(new Vector2(0, yy));
+        ps1.Add(new Vector2(ps[count - 1].x, bottom));
+        ps1.Add(new Vector2(0, bottom));
         
         c2d.SetPath(0, ps1.ToArray());
         c2d.sharedMaterial=material2D;
