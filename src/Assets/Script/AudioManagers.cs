@@ -44,11 +44,11 @@ public class AudioManagers : MonoBehaviour
 
         }
     }
-    public void WalkSound(bool aaa)
+    public void WalkSound(bool mute)
     {
-        if(grass1.mute!=aaa)
+        if(grass1.mute!=mute)
         {
-            grass1.mute=aaa;
+            grass1.mute=mute;
         }
     }
     public void PlayToilet()

@@ -13,8 +13,8 @@ public class FollowSege : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        Vector3 adddd=transform.up*distanceJoint.anchor.y+transform.right*distanceJoint.anchor.x;
-        lineRenderer.SetPosition(0,transform.position+adddd);
+        Vector3 anchor=transform.up*distanceJoint.anchor.y+transform.right*distanceJoint.anchor.x;
+        lineRenderer.SetPosition(0,transform.position+anchor);
         lineRenderer.SetPosition(1,player.position);
     }
 }

@@ -30,18 +30,18 @@ public class GameManager : MonoBehaviour
         {
             if(text.gameObject.activeSelf)
             {
-               int aaa=(int)((player.position.x-startX)*10);
-               int a1=aaa;
+               int score=(int)((player.position.x-startX)*10);
+               int rest=score;
                System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
                int times = 0;
                while (true)
                {
                  times += 1;
-                 if (a1 < 10)
+                 if (rest < 10)
                  {
                    break;
                  }
-                 a1 = a1 / 10;
+                 rest = rest / 10;
                }
                times = 10 - times;   //计算出补回零的个数
               if (times > 0 && times < 11)  //如果number有十位数则times=0
@@ -51,7 +51,7 @@ public class GameManager : MonoBehaviour
                    stringBuilder.Append("0");
                  }
               }
-              stringBuilder.Append(aaa.ToString());
+              stringBuilder.Append(score.ToString());
               text.text=stringBuilder.ToString();
             }
         }
