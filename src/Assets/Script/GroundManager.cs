@@ -31,15 +31,15 @@ public class GroundManager : MonoBehaviour
     {
         xOffset =transform.position.x;
         grounds = new List<GameObject>();
-        GameObject are = Instantiate(perfab, this.transform);
-        GroundPiece piece = are.GetComponent<GroundPiece>();
+        GameObject pieceObject = Instantiate(perfab, this.transform);
+        GroundPiece piece = pieceObject.GetComponent<GroundPiece>();
         piece.name = "GroundPiece" + index.ToString();
         index++;
         piece.CreatPoints(yOffset);
         piece.SetSpriteShape();
         yOffset=piece.mapPoints[piece.mapPoints.Length-1].y;
         piece.SetPos(new Vector3(xOffset-piece.mapPoints[piece.mapPoints.Length-1].x,transform.position.y, transform.position.z));
-        grounds.Add(are);
+        grounds.Add(pieceObject);
         AddGround();
         AddGround();
         AddGround();
@@ -50,8 +50,8 @@ public class GroundManager : MonoBehaviour
     }
     void AddGround()
     {
-        GameObject are = Instantiate(perfab, this.transform,false);
-        GroundPiece piece = are.GetComponent<GroundPiece>();
+        GameObject pieceObject = Instantiate(perfab, this.transform,false);
+        GroundPiece piece = pieceObject.GetComponent<GroundPiece>();
         piece.name = "GroundPiece" + index.ToString();
         piece.SetPos(new Vector3(xOffset, this.transform.position.y, transform.position.z));
         piece.CreatPoints(yOffset);
@@ -67,16 +67,16 @@ public class GroundManager : MonoBehaviour
                 {
                     float randomPos=Random.Range(1f,maxStone);
                     Vector3 stonePos=(Vector3)piece.GetPoint(randomPos)+piece.transform.position+Vector3.up*0.4f;
-                    GameObject stoneAre= Instantiate(stone,stonePos,Quaternion.identity,are.transform);
-                    stoneAre.name="aStone"+i.ToString();
+                    GameObject stoneObject= Instantiate(stone,stonePos,Quaternion.identity,pieceObject.transform);
+                    stoneObject.name="aStone"+i.ToString();
                 }
                 if(index==5)
                 {
                 float randomPos=maxStone/2;
                     Vector3 toiletpos=(Vector3)piece.GetPoint(randomPos)+piece.transform.position;
-                    GameObject toiletAre= Instantiate(toilet,toiletpos,Quaternion.identity,are.transform);
-                    toiletAre.transform.rotation=Quaternion.Euler(0,0,20);
-                    Toilet toiletComponent=toiletAre.GetComponent<Toilet>();
+                    GameObject toiletObject= Instantiate(toilet,toiletpos,Quaternion.identity,pieceObject.transform);
+                    toiletObject.transform.rotation=Quaternion.Euler(0,0,20);
+                    Toilet toiletComponent=toiletObject.GetComponent<Toilet>();
                     if(toiletComponent!=null)
                     {
                         toiletComponent.hasChicken=true;
@@ -87,9 +87,9 @@ public class GroundManager : MonoBehaviour
                 {
                     float randomPos=Random.Range(1f,maxStone);
                     Vector3 toiletpos=(Vector3)piece.GetPoint(randomPos)+piece.transform.position;
-                    GameObject toiletAre= Instantiate(toilet,toiletpos,Quaternion.identity,are.transform);
-                    toiletAre.transform.rotation=Quaternion.Euler(0,0,20);
-                    Toilet toiletComponent=toiletAre.GetComponent<Toilet>();
+                    GameObject toiletObject= Instantiate(toilet,toiletpos,Quaternion.identity,pieceObject.transform);
+                    toiletObject.transform.rotation=Quaternion.Euler(0,0,20);
+                    Toilet toiletComponent=toiletObject.GetComponent<Toilet>();
                     if(toiletComponent!=null)
                     {
                         if(Random.Range(0f,1)>0.8f)
@@ -104,13 +104,13 @@ public class GroundManager : MonoBehaviour
             {
                  float maxStone=piece.mapPoints[piece.mapPoints.Length-1].x-1;
                     Vector3 stonePos=(Vector3)piece.GetPoint(maxStone)+piece.transform.position+Vector3.up*0.5f;
-                    GameObject stoneAre= Instantiate(stone,stonePos,Quaternion.identity,are.transform);
-                    stoneAre.name="FirstSton";
+                    GameObject stoneObject= Instantiate(stone,stonePos,Quaternion.identity,pieceObject.transform);
+                    stoneObject.name="FirstSton";
                     Debug.Log("aaa");
             }
            
         }
-        grounds.Add(are);
+        grounds.Add(pieceObject);
         xOffset+=piece.mapPoints[piece.mapPoints.Length-1].x;
          yOffset=piece.mapPoints[piece.mapPoints.Length-1].y;
         index++;
