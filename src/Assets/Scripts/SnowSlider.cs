@@ -138,12 +138,12 @@ public class SnowSlider : MonoBehaviour
                 {
                     currentPoint = i2 - 1;
 
-                    float currentPbm = placeMent - points[i2 - 1].x;
-                    float totalPbm = points[i2].x - points[i2 - 1].x;
+                    float along = placeMent - points[i2 - 1].x;
+                    float width = points[i2].x - points[i2 - 1].x;
 
-                    float rotation = currentPbm / totalPbm;
+                    float t = along / width;
 
-                    point = BezierUtility.BezierPoint(points[i2 - 1], (Vector3)points[i2 - 1] + Vector3.right * 2, (Vector3)points[i2] + Vector3.left * 2, points[i2], rotation) + currentgp.transform.position;
+                    point = BezierUtility.BezierPoint(points[i2 - 1], (Vector3)points[i2 - 1] + Vector3.right * 2, (Vector3)points[i2] + Vector3.left * 2, points[i2], t) + currentgp.transform.position;
                     break;
                 }
                 else

@@ -45,14 +45,14 @@ public class StartGame : MonoBehaviour
         while (generating)
         {
             yield return new WaitForSeconds(1);
-            float dirction = player.transform.position.x + 30;
+            float aheadX = player.transform.position.x + 30;
 
             float time = Time.time - timeStart;
 
             float position = 50 + index *40+ time * speed;
 
            
-            if (dirction > position)
+            if (aheadX > position)
             {
                 index++;
                 float rate =Random.Range(0f, 1f);
