@@ -660,8 +660,7 @@ public class PlayerMoveMent : MonoBehaviour {
             flying = false;
             myRigid.gravityScale = 1;
             flyMachine.SetActive(false);
-            GameObject go1 = Instantiate(cars[2], transform.position + Vector3.up * 0.2f, Quaternion.identity);
-            Rigidbody2D rigidbody2D = go1.GetComponent<Rigidbody2D>();
+            Instantiate(cars[2], transform.position + Vector3.up * 0.2f, Quaternion.identity);
             
     }
     IEnumerator Fly() {
