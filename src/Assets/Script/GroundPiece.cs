@@ -123,17 +123,16 @@ public class GroundPiece: MonoBehaviour
         Vector2 point= Vector2.zero;
         if(x>0&&x<mapPoints[mapPoints.Length-1].x)
         {
-            float xOffset=x;
             for(int i=0;i<mapPoints.Length;i++)
             {
-                if(xOffset>mapPoints[i].x)
+                if(x>mapPoints[i].x)
                 {
                 }else{
                     if(i>0)
                     {
-                        float dox=(xOffset-mapPoints[i-1].x);
-                        float wi=(mapPoints[i].x-mapPoints[i-1].x);
-                        float t =dox/wi;
+                        float along=(x-mapPoints[i-1].x);
+                        float width=(mapPoints[i].x-mapPoints[i-1].x);
+                        float t =along/width;
                         point = BezierUtility.BezierPoint(mapPoints[i-1], mapPoints[i-1] + Vector2.right * 2, mapPoints[i] + Vector2.left * 2, mapPoints[i], t);
                         break;
                     }
